@@ -262,6 +262,7 @@ namespace Rubix_Matrix
 			// 
 			// Form1
 			// 
+			this.ClientSize = new System.Drawing.Size(240, 272);
 			this.Controls.Add(this.lblScore);
 			this.Controls.Add(this.lblTime);
 			this.Controls.Add(this.lblLevel);
