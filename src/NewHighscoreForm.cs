@@ -50,8 +50,8 @@ namespace Rubix_Matrix
 			// 
 			this.AcceptButton = this.btnOK;
 			this.ClientSize = new System.Drawing.Size(224, 102);
-			this.Controls.Add(this.btnOK);
 			this.Controls.Add(this.txtName);
+			this.Controls.Add(this.btnOK);
 			this.Controls.Add(this.label1);
 			this.Text = "Highscore";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.NewHighscoreForm_Closing);
