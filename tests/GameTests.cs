@@ -295,13 +295,14 @@ namespace Rubix_Matrix.Tests
 		[Fact]
 		public void FileMenu_EnablesGameItemsWhileRunningAndLoadWhenSaveExists()
 		{
+			string[] items = new[] { "mnuFileSave", "mnuFileSurrender", "mnuFileRestartLevel", "mnuFileLoad" };
 			Call("mnuFile_Popup");
-			foreach (string item in new[] { "mnuFileSave", "mnuFileSurrender", "mnuFileRestartLevel", "mnuFileLoad" })
+			foreach (string item in items)
 				Assert.False(Get<MenuItem>(item).Enabled);
 			Call("mnuFileNew_Click");
 			Call("mnuFileSave_Click");
 			Call("mnuFile_Popup");
-			foreach (string item in new[] { "mnuFileSave", "mnuFileSurrender", "mnuFileRestartLevel", "mnuFileLoad" })
+			foreach (string item in items)
 				Assert.True(Get<MenuItem>(item).Enabled);
 		}
 
