@@ -1107,7 +1107,19 @@ namespace Rubix_Matrix
 			catch(Exception)
 			{
 				// On a failed write the partial file is removed, so the Load item, which is
-				// enabled whenever the file exists, never offers a broken save.
+				// enabled whenever the file exists, never offers a broken save. An open file cannot
+				// be deleted, so the writer is closed first; that close can fail for the same reason,
+				// yet it still releases the file.
+				if(output != null)
+				{
+					try
+					{
+						output.Close();
+					}
+					catch(Exception)
+					{
+					}
+				}
 				if(System.IO.File.Exists("\\Program Files\\Rubix Matrix\\savedgame.dat"))
 				{
 					File.Delete("\\Program Files\\Rubix Matrix\\savedgame.dat");
@@ -1161,8 +1173,12 @@ namespace Rubix_Matrix
 			}
 			catch(Exception)
 			{
-				// A parse or read error on an existing file deletes it. Without a file, the user
-				// is told there is nothing to load.
+				// A parse or read error on an existing file deletes it, once the reader has released
+				// it. Without a file, the user is told there is nothing to load.
+				if(input != null)
+				{
+					input.Close();
+				}
 				if(System.IO.File.Exists("\\Program Files\\Rubix Matrix\\savedgame.dat"))
 				{
 					File.Delete("\\Program Files\\Rubix Matrix\\savedgame.dat");

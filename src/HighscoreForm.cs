@@ -239,6 +239,17 @@ namespace Rubix_Matrix
 			}
 			catch(Exception)
 			{
+				// Closing flushes what is left, which fails again on a full store; it still releases the file.
+				if(output != null)
+				{
+					try
+					{
+						output.Close();
+					}
+					catch(Exception)
+					{
+					}
+				}
 				MessageBox.Show("Highscores could not be saved", "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
 			}
 			finally

@@ -290,6 +290,13 @@ namespace Rubix_Matrix.Tests
 			Call("mnuFileLoad_Click");
 			Assert.False(File.Exists(SaveFile));
 			Assert.Equal("Error", dialogs[dialogs.Count - 1]);
+
+			// Storage full: the write fails, the partial save is removed and the game does not crash.
+			System.Diagnostics.ProcessStartInfo link = new System.Diagnostics.ProcessStartInfo("ln", "-s /dev/full \"" + SaveFile + "\"");
+			link.UseShellExecute = false;
+			System.Diagnostics.Process.Start(link).WaitForExit();
+			Call("mnuFileSave_Click");
+			Assert.False(File.Exists(SaveFile));
 		}
 
 		[Fact]
