@@ -185,7 +185,7 @@ namespace Rubix_Matrix
 			// mnuHighscoreClear
 			// 
 			this.mnuHighscoreClear.Text = "Clear highscores...";
-			this.mnuHighscoreClear.Click += new System.EventHandler(this.menuItem3_Click);
+			this.mnuHighscoreClear.Click += new System.EventHandler(this.mnuHighscoreClear_Click);
 			// 
 			// menuItem4
 			// 
@@ -976,7 +976,7 @@ namespace Rubix_Matrix
 		}
 		#endregion
 		#region Clean Highscore list
-		private void menuItem3_Click(object sender, System.EventArgs e)
+		private void mnuHighscoreClear_Click(object sender, System.EventArgs e)
 		{
 			if(MessageBox.Show("Really clear highscores?", "Confirm", MessageBoxButtons.YesNo,
 				MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
