@@ -705,10 +705,10 @@ namespace Rubix_Matrix
 		private void randomizeGameButtons()
 		{
          gameRunning = true;
-			ArrayList tmpRows = new ArrayList();
-			ArrayList tmpRowsShiftable = new ArrayList();
-			ArrayList tmpCols = new ArrayList();
-			ArrayList tmpColsShiftable = new ArrayList();
+			ArrayList colsShiftedDown = new ArrayList();
+			ArrayList colsShiftedUp = new ArrayList();
+			ArrayList rowsShiftedLeft = new ArrayList();
+			ArrayList rowsShiftedRight = new ArrayList();
 			// The solved state is either one colour per row (gArrayInt[i][j] = i) or one colour
 			// per column. Both forms count as complete in levelCompleted.
 			if(r.Next(0,2) == 0) {
@@ -719,10 +719,10 @@ namespace Rubix_Matrix
 							gArrayInt[i][j] = i;
 						}
 						// On a row-coloured board a sideways shift changes nothing, so all six
-						// indices go into both column lists. That blocks sideways shifts until the
+						// indices go into both row lists. That blocks sideways shifts until the
 						// first vertical one clears the lists.
-						tmpCols.Add(i);
-						tmpColsShiftable.Add(i);
+						rowsShiftedLeft.Add(i);
+						rowsShiftedRight.Add(i);
 					}}
 			else{
 				for(int i = 0; i < 6; i++)
@@ -731,8 +731,8 @@ namespace Rubix_Matrix
 					{
 						gArrayInt[j][i] = i;
 					}
-					tmpRows.Add(i);
-					tmpRowsShiftable.Add(i);
+					colsShiftedDown.Add(i);
+					colsShiftedUp.Add(i);
 				}
 			}
 			if(levelRestarting == false)
@@ -757,62 +757,62 @@ namespace Rubix_Matrix
 						// Each index list holds lines already shifted the opposite way along this
 						// axis. Picking only outside it means a shift is never directly undone.
 						// When all six are taken, the pick is retried.
-						if(tmpRows.Count == 6)
+						if(colsShiftedDown.Count == 6)
 						{
 							numberOfMoves++;
 						}
 						else
 						{
-							// Despite the name, this index is a column: gArrayInt[j][row] moves
-							// that column up by one, with the top value wrapping to the bottom.
-							int row;
+							// gArrayInt[j][col] moves the column up by one, with the top value
+							// wrapping to the bottom.
+							int col;
 							do
 							{
-								row = r.Next(0,6);
-								if(row > 5)
+								col = r.Next(0,6);
+								if(col > 5)
 								{
-									row = 5;
+									col = 5;
 								}
-							} while(tmpRows.IndexOf(row) > -1);
-							int temp = gArrayInt[0][row];
+							} while(colsShiftedDown.IndexOf(col) > -1);
+							int temp = gArrayInt[0][col];
 							for(int j = 0; j < 5; j++)
 							{
-								gArrayInt[j][row] = gArrayInt[j+1][row];
+								gArrayInt[j][col] = gArrayInt[j+1][col];
 							}
-							gArrayInt[5][row] = temp;
-							tmpRowsShiftable.Add(row);
+							gArrayInt[5][col] = temp;
+							colsShiftedUp.Add(col);
 							// A shift across the other axis means a later reverse shift here no
 							// longer cancels out, so the other axis's blocks are dropped.
-							tmpColsShiftable.Clear();
-							tmpCols.Clear();
+							rowsShiftedRight.Clear();
+							rowsShiftedLeft.Clear();
 						}
 					}
 					else
 					{
-						if(tmpRowsShiftable.Count == 6)
+						if(colsShiftedUp.Count == 6)
 						{
 							numberOfMoves++;
 						}
 						else
 						{
-							int row;
+							int col;
 							do
 							{
-								row = r.Next(0,6);
-								if(row > 5)
+								col = r.Next(0,6);
+								if(col > 5)
 								{
-									row = 5;
+									col = 5;
 								}
-							} while(tmpRowsShiftable.IndexOf(row) > -1);
-							int temp = gArrayInt[5][row];
+							} while(colsShiftedUp.IndexOf(col) > -1);
+							int temp = gArrayInt[5][col];
 							for(int j = 5; j > 0; j--)
 							{
-								gArrayInt[j][row] = gArrayInt[j-1][row];
+								gArrayInt[j][col] = gArrayInt[j-1][col];
 							}
-							gArrayInt[0][row] = temp;
-							tmpRows.Add(row);
-							tmpColsShiftable.Clear();
-							tmpCols.Clear();
+							gArrayInt[0][col] = temp;
+							colsShiftedDown.Add(col);
+							rowsShiftedRight.Clear();
+							rowsShiftedLeft.Clear();
 						}
 					}
 				}
@@ -820,60 +820,60 @@ namespace Rubix_Matrix
 				{
 					if(r.Next(0,2) == 0)
 					{
-						if(tmpColsShiftable.Count == 6)
+						if(rowsShiftedRight.Count == 6)
 						{
 							numberOfMoves++;
 						}
 						else
 						{
-							int col;
+							int row;
 							do
 							{
-								col = r.Next(0,6);
-								if(col > 5)
+								row = r.Next(0,6);
+								if(row > 5)
 								{
-									col = 5;
+									row = 5;
 								}
-							} while(tmpColsShiftable.IndexOf(col) > -1);
-							// Despite the name, this index is a row: gArrayInt[col][j] moves that
-							// row left by one, with the first value wrapping to the end.
-							int temp = gArrayInt[col][0];
+							} while(rowsShiftedRight.IndexOf(row) > -1);
+							// gArrayInt[row][j] moves the row left by one, with the first value
+							// wrapping to the end.
+							int temp = gArrayInt[row][0];
 							for(int j = 0; j < 5; j++)
 							{
-								gArrayInt[col][j] = gArrayInt[col][j+1];
+								gArrayInt[row][j] = gArrayInt[row][j+1];
 							}
-							gArrayInt[col][5] = temp;
-							tmpCols.Add(col);
-							tmpRows.Clear();
-							tmpRowsShiftable.Clear();
+							gArrayInt[row][5] = temp;
+							rowsShiftedLeft.Add(row);
+							colsShiftedDown.Clear();
+							colsShiftedUp.Clear();
 						}
 					}
 					else
 					{
-						if(tmpCols.Count == 6)
+						if(rowsShiftedLeft.Count == 6)
 						{
 							numberOfMoves++;
 						}
 						else
 						{
-							int col;
+							int row;
 							do
 							{
-								col = r.Next(0,6);
-								if(col > 5)
+								row = r.Next(0,6);
+								if(row > 5)
 								{
-									col = 5;
+									row = 5;
 								}
-							} while(tmpCols.IndexOf(col) > -1);
-							int temp = gArrayInt[col][5];
+							} while(rowsShiftedLeft.IndexOf(row) > -1);
+							int temp = gArrayInt[row][5];
 							for(int j = 5; j > 0; j--)
 							{
-								gArrayInt[col][j] = gArrayInt[col][j-1];
+								gArrayInt[row][j] = gArrayInt[row][j-1];
 							}
-							gArrayInt[col][0] = temp;
-							tmpColsShiftable.Add(col);
-							tmpRows.Clear();
-							tmpRowsShiftable.Clear();
+							gArrayInt[row][0] = temp;
+							rowsShiftedRight.Add(row);
+							colsShiftedDown.Clear();
+							colsShiftedUp.Clear();
 						}
 					}
 				}
