@@ -941,7 +941,7 @@ namespace Rubix_Matrix
 			gameOver();
       }
 		#endregion
-		#region GameOver()__NEW
+		#region GameOver
 		/// <summary>
 		/// Ends a timed game on timeout. It always checks the timed high-score list.
 		/// </summary>
@@ -1014,7 +1014,7 @@ namespace Rubix_Matrix
 		}
 
       #endregion
-		#region Game Over
+		#region Surrender
 		/// <summary>
 		/// Surrender stops play and checks the high-score list that matches the mode: timed games
 		/// use the plain list, untimed games use the WOT list.
