@@ -453,7 +453,7 @@ namespace Rubix_Matrix
 			int col = -1;
 			for(int i = 0; i < 6; i++)
 			{
-				if((ButtonEx) sender == upButtons[i])
+				if(sender == upButtons[i])
 				{
 					col = i;
 					break;
@@ -498,7 +498,7 @@ namespace Rubix_Matrix
 			int col = -1;
 			for(int i = 0; i < 6; i++)
 			{
-					if((ButtonEx) sender == downButtons[i])
+					if(sender == downButtons[i])
 				{
 					col = i;
 					break;
@@ -542,7 +542,7 @@ namespace Rubix_Matrix
 			int row = -1;
 			for(int i = 0; i < 6; i++)
 			{
-				if((ButtonEx) sender == rightButtons[i])
+				if(sender == rightButtons[i])
 				{
 					row = i;
 					break;
@@ -587,7 +587,7 @@ namespace Rubix_Matrix
 			int row = -1;
 			for(int i = 0; i < 6; i++)
 			{
-				if((ButtonEx) sender == leftButtons[i])
+				if(sender == leftButtons[i])
 				{
 					row = i;
 					break;
