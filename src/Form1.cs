@@ -630,12 +630,12 @@ namespace Rubix_Matrix
 			// The bonus is the seconds left times five, read after the timer stops so it cannot
 			// tick during the dialog. Example: 10 seconds left gives 50, plus the fixed 100 per
 			// level.
-			int tmpTime = time*5;
+			int timeBonus = time*5;
 			// In the demo, finishing level 5 scores it and then ends the game through the
 			// surrender path, so high scores are handled there.
 			if(Version.version() == "demo" && level >= 5)
 			{
-				score += 100 + tmpTime;
+				score += 100 + timeBonus;
 				lblScore.Text = score.ToString();
 				Application.DoEvents();
 				MessageBox.Show("You have completed the five levels available in the demo version.",
@@ -643,9 +643,9 @@ namespace Rubix_Matrix
 				mnuFileSurrender_Click(mnuFileSurrender, new System.EventArgs());
 				return;
 			}
-			MessageBox.Show("Level " + level.ToString() + " completed.\nTime bonus: " + tmpTime.ToString()
+			MessageBox.Show("Level " + level.ToString() + " completed.\nTime bonus: " + timeBonus.ToString()
 				+ "\n\nGet ready for level " + (level+1).ToString(), "Level completed", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
-			score += 100 + tmpTime;
+			score += 100 + timeBonus;
 			lblScore.Text = score.ToString();
 			Application.DoEvents();
 			randomizeGameButtons();
